@@ -965,7 +965,7 @@ namespace CADKit
             string strPartNumber = strModelName;
 
             // component or physical file?
-            if (nPartNumberMode == 0)
+            if (nPartNumberMode == 1)
             {
                 // use field data value...
                 strPartNumber = GetAttributeValue(ref alPropertyNames, ref alPropertyValues, strPNFieldName);

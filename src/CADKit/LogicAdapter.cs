@@ -154,9 +154,10 @@ namespace CADKit
             // and connect...
             try
             {
-                // This starts a new instance from the ProgID. If that fails too, the user is shown
-                // a message and the adapter is left disconnected with comApp null.
-                comApp = (PowerLogic.Application)Activator.CreateInstance(Type.GetTypeFromProgID("PowerLogic.Application"));
+                // This starts a new instance from the ProgID (COM activation, as CreateObject does).
+                // If that fails too, the user is shown a message and the adapter is left
+                // disconnected with comApp null.
+                comApp = (PowerLogic.Application)Microsoft.VisualBasic.Interaction.CreateObject("PowerLogic.Application");
 
                 if (comApp != null)
                 {
@@ -602,10 +603,7 @@ namespace CADKit
                                                     case 87: dcItem.CustomValue87 = alCfgAttributes[nCounter].ToString(); break;
                                                     case 88: dcItem.CustomValue88 = alCfgAttributes[nCounter].ToString(); break;
                                                     case 89: dcItem.CustomValue89 = alCfgAttributes[nCounter].ToString(); break;
-                                                    // Index 90 writes CustomValue0, so a 91st configured
-                                                    // field overwrites the first field's value and
-                                                    // CustomValue90 is never set here.
-                                                    case 90: dcItem.CustomValue0 = alCfgAttributes[nCounter].ToString(); break;
+                                                    case 90: dcItem.CustomValue90 = alCfgAttributes[nCounter].ToString(); break;
                                                     case 91: dcItem.CustomValue91 = alCfgAttributes[nCounter].ToString(); break;
                                                     case 92: dcItem.CustomValue92 = alCfgAttributes[nCounter].ToString(); break;
                                                     case 93: dcItem.CustomValue93 = alCfgAttributes[nCounter].ToString(); break;

@@ -9,7 +9,7 @@ using SolidEdgeFramework;
 using SolidEdgePart;
 using SolidEdgeAssembly;
 using SolidEdgeConstants;
-using CADKit.MCADModel;
+using static CADKit.MCADModel;
 
 namespace CADKit
 {
@@ -188,9 +188,9 @@ public class SolidEdgeAdapter
 
         try
             {
-            // This starts a new instance by ProgID. If the type is not registered, the resulting
-            // exception goes to the message box below.
-            comApp = (SolidEdgeFramework.Application)Activator.CreateInstance(Type.GetTypeFromProgID("SolidEdge.Application"));
+            // This starts a new instance by ProgID (COM activation, as CreateObject does). If the
+            // type is not registered, the resulting exception goes to the message box below.
+            comApp = (SolidEdgeFramework.Application)Microsoft.VisualBasic.Interaction.CreateObject("SolidEdge.Application");
             if (comApp != null)
                 {
                 comApp.Visible = true;
@@ -602,7 +602,7 @@ public class SolidEdgeAdapter
             PropertySets pSets = (PropertySets)asmDoc.Properties;
             if (pSets != null)
                 {
-                foreach (Properties props in pSets)
+                foreach (SolidEdgeFramework.Properties props in pSets)
                     {
                     if (props != null)
                         {
@@ -658,7 +658,7 @@ public class SolidEdgeAdapter
         try
             {
             PropertySets pSets = (PropertySets)prtDoc.Properties;
-            foreach (Properties props in pSets)
+            foreach (SolidEdgeFramework.Properties props in pSets)
                 {
                 if (props != null)
                     {

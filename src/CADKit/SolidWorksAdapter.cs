@@ -248,8 +248,8 @@ namespace CADKit
         }
         /// <summary>
         /// Starts a new instance from the registered ProgID. If the ProgID is not registered,
-        /// GetTypeFromProgID returns null and CreateInstance throws, which lands in the catch. The
-        /// user then sees a message box, and the adapter stays disconnected with comApp null.
+        /// CreateObject throws, which lands in the catch. The user then sees a message box, and
+        /// the adapter stays disconnected with comApp null.
         /// </summary>
         public void LaunchSolidWorks()
         {
@@ -261,8 +261,7 @@ namespace CADKit
             //launch a new SolidWorks process
             try
             {
-                Type SldWorksType = Type.GetTypeFromProgID("SldWorks.Application");
-                comApp = (SldWorks.SldWorks)System.Activator.CreateInstance(SldWorksType);
+                comApp = (SldWorks.SldWorks)Microsoft.VisualBasic.Interaction.CreateObject("SldWorks.Application");
                 if (comApp != null)
                 {
                     comApp.Visible = true;
