@@ -2,10 +2,11 @@
 // holds only the members that CADKit's SolidWorksAdapter calls, and works on one document read
 // from the JSON file named by the SLDWORKS_DOCUMENT environment variable, as in
 // {"path": "C:\\cad\\Top.SLDASM", "configurations": ["Default", "Light"],
-//  "properties": {"": {"Description": "Top"}, "Light": {"Description": "Top, light"}},
+//  "properties": {"Description": "Top"}, "configurationProperties": {"Light": {"Description": "Top, light"}},
 //  "components": [{"name": "Bracket-1", "path": "C:\\cad\\Bracket.SLDPRT", "configuration": "Default",
-//    "suppressed": false, "hidden": false, "properties": {"": {"PartNo": "BR-1"}}, "components": []}]}
-// where "properties" holds each configuration's custom properties and "" the document's own.
+//    "suppressed": false, "hidden": false, "properties": {"PartNo": "BR-1"}, "components": []}]}
+// where "properties" holds the document's custom properties and "configurationProperties" each
+// configuration's own.
 // The document type follows the file's extension. No variable: no active document. A
 // file is read once per process, like one running program; naming another file opens that one.
 using System;
@@ -115,24 +116,28 @@ namespace SldWorks
         // The custom property names of the document and of all its configurations
         public object GetCustomInfoNames()
         {
-            return Properties().Values.SelectMany(p => ((Dictionary<string, object>)p).Keys).Distinct().ToArray();
+            IEnumerable<string> names = Properties(json, "properties").Keys;
+            foreach (object config in Properties(json, "configurationProperties").Values)
+            {
+                names = names.Concat(((Dictionary<string, object>)config).Keys);
+            }
+            return names.Distinct().ToArray();
         }
 
         // A configuration's value of the property, or the document's own for configuration ""
         public string GetCustomInfoValue(string strConfiguration, string strName)
         {
-            Dictionary<string, object> props = Properties();
-            if (props.ContainsKey(strConfiguration))
+            Dictionary<string, object> values = Properties(json, "properties");
+            if (strConfiguration.Length > 0)
             {
-                Dictionary<string, object> values = (Dictionary<string, object>)props[strConfiguration];
-                if (values.ContainsKey(strName)) return Convert.ToString(values[strName]);
+                values = Properties(Properties(json, "configurationProperties"), strConfiguration);
             }
-            return "";
+            return values.ContainsKey(strName) ? Convert.ToString(values[strName]) : "";
         }
 
-        private Dictionary<string, object> Properties()
+        private static Dictionary<string, object> Properties(Dictionary<string, object> json, string strKey)
         {
-            return json.ContainsKey("properties") ? (Dictionary<string, object>)json["properties"] : new Dictionary<string, object>();
+            return json.ContainsKey(strKey) ? (Dictionary<string, object>)json[strKey] : new Dictionary<string, object>();
         }
     }
 
