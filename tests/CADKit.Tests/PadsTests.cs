@@ -12,11 +12,6 @@ namespace CADKit.Tests
             return new { ValbenoField = "V_" + strAlias, Alias = strAlias, FieldType = strType };
         }
 
-        private static object Rule(string strType, string strField, string strValue)
-        {
-            return new { RuleType = strType, FieldName = strField, FieldValue = strValue };
-        }
-
         private static object Part(string strName, string strPartType, bool bSelected, string strPN, string strValue)
         {
             return new
@@ -58,7 +53,7 @@ namespace CADKit.Tests
                 session.Data("GetPADSSettings", new
                 {
                     fields = new[] { Field("PN", "Part Number"), Field("Cost", "Text"), Field("Sym", "Symbol"), Field("DecalRev", "Decal Rev"), Field("Desc", "Description") },
-                    rules = new[] { Rule("loading", "Cost", "0") }
+                    rules = new[] { Session.Rule("loading", "Cost", "0") }
                 });
                 session.Run("launchlogicvxadapter~~u1~~s1");
 
@@ -77,7 +72,7 @@ namespace CADKit.Tests
         [Fact]
         public void LoadModesUploadTheComponentsTheirRulesLetThrough()
         {
-            using (Session session = Schematic(Rule("loading", "Value", "DNP"), Rule("validation", "Value", "10k"), Rule("disabled", "Value", "[blank]")))
+            using (Session session = Schematic(Session.Rule("loading", "Value", "DNP"), Session.Rule("validation", "Value", "10k"), Session.Rule("disabled", "Value", "[blank]")))
             {
                 foreach (string strCmd in new[] { "21", "22", "23", "24", "25" })
                 {

@@ -58,6 +58,22 @@ namespace CADKit.Tests
             return frame.Controls[strControl].Visible;
         }
 
+        public static object Option(string strName, string strValue)
+        {
+            return new { Name = strName, Value = strValue };
+        }
+
+        public static object Rule(string strType, string strField, string strValue)
+        {
+            return new { RuleType = strType, FieldName = strField, FieldValue = strValue };
+        }
+
+        // Windows style path of a file in the session's folder
+        public string WindowsPath(string strName)
+        {
+            return Path.Combine(Folder, strName).Replace('/', '\\');
+        }
+
         // Writes a data file of the server stand-in, e.g. "GetPADSSettings"
         public void Data(string strName, object data)
         {

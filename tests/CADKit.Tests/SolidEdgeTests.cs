@@ -7,29 +7,18 @@ namespace CADKit.Tests
 {
     public class SolidEdgeTests
     {
-        private static object Option(string strName, string strValue)
-        {
-            return new { Name = strName, Value = strValue };
-        }
-
-        // Windows style path of a file in the session's folder
-        private static string File(Session session, string strName)
-        {
-            return Path.Combine(session.Folder, strName).Replace('/', '\\');
-        }
-
         private static object Part(Session session, string strName, string strFile, string strMaterial, bool bVisible = true, bool bHardware = false)
         {
             return new
             {
-                name = strName, file = File(session, strFile), visible = bVisible, hardware = bHardware,
+                name = strName, file = session.WindowsPath(strFile), visible = bVisible, hardware = bHardware,
                 properties = new { SummaryInformation = new { Title = "T " + strName }, Custom = new { Material = strMaterial } }
             };
         }
 
         private static object Sub(Session session, string strName, string strFile, params object[] occurrences)
         {
-            return new { name = strName, file = File(session, strFile), properties = new { Custom = new { Stock = "S" } }, occurrences = occurrences };
+            return new { name = strName, file = session.WindowsPath(strFile), properties = new { Custom = new { Stock = "S" } }, occurrences = occurrences };
         }
 
         private static Session Assembly(object[] options, object[] rules = null, string[] extensions = null)
@@ -37,21 +26,21 @@ namespace CADKit.Tests
             Session session = new Session();
             session.Data("GetMCADSettings-SolidEdge", new
             {
-                options = new[] { Option("descriptionproperty", "Title"), Option("revisionproperty", "Revision Number") }.Concat(options),
+                options = new[] { Session.Option("descriptionproperty", "Title"), Session.Option("revisionproperty", "Revision Number") }.Concat(options),
                 fields = new[] { new { FieldName = "Title" }, new { FieldName = "Custom: Material" } },
                 rules = rules,
                 extensions = extensions
             });
             session.Document("SOLIDEDGE_DOCUMENT", new
             {
-                file = File(session, "Top.asm"),
+                file = session.WindowsPath("Top.asm"),
                 configurations = new[] { "Default", "Light" },
                 properties = new { Custom = new { Stock = "T" } },
                 occurrences = new object[]
                 {
                     new
                     {
-                        name = "BR_bracket.par:1", file = File(session, "BR_bracket.par"),
+                        name = "BR_bracket.par:1", file = session.WindowsPath("BR_bracket.par"),
                         properties = new { SummaryInformation = new { Title = "Bracket" }, ProjectInformation = new Dictionary<string, object> { { "Revision Number", "A" } }, Custom = new { Material = "Steel" } }
                     },
                     Sub(session, "SH_shaft.asm:1", "SH_shaft.asm", Part(session, "PI_pin.par:1", "PI_pin.par", "Brass"), Sub(session, "NU_nutset.asm:1", "NU_nutset.asm", Part(session, "NU_nut.par:2", "NU_nut.par", "Steel"))),
@@ -81,7 +70,7 @@ namespace CADKit.Tests
                 Assert.Empty(session.Messages);
                 Assert.True(session.Frame.bSEAdapterConnected);
                 MCADModel.AssemblyData assembly = Upload(session);
-                Assert.Equal(File(session, "Top.asm"), assembly.File);
+                Assert.Equal(session.WindowsPath("Top.asm"), assembly.File);
                 // no configuration asked for: the first is applied and none is named
                 Assert.Equal("", assembly.ActiveCfg);
                 Assert.Equal(new[] { "Default", "Light" }, assembly.configs);
@@ -98,11 +87,11 @@ namespace CADKit.Tests
                 MCADModel.DesignComponent bracket = assembly.comps[0];
                 Assert.Equal("A", bracket.Revision);
                 Assert.Equal("Bracket", bracket.Desc);
-                Assert.Equal(File(session, "BR_bracket.par"), bracket.URL);
+                Assert.Equal(session.WindowsPath("BR_bracket.par"), bracket.URL);
                 Assert.Equal("", bracket.ParURL);
                 Assert.Equal(new[] { "Bracket", "Steel" }, new[] { bracket.CustomValue0, bracket.CustomValue1 });
-                Assert.Equal(File(session, "SH_shaft.asm"), assembly.comps[1].ParURL);
-                Assert.Equal(File(session, "NU_nutset.asm"), assembly.comps[2].ParURL);
+                Assert.Equal(session.WindowsPath("SH_shaft.asm"), assembly.comps[1].ParURL);
+                Assert.Equal(session.WindowsPath("NU_nutset.asm"), assembly.comps[2].ParURL);
             }
         }
 
@@ -122,7 +111,7 @@ namespace CADKit.Tests
         [Fact]
         public void OptionsLeaveOutHardwareHiddenAndDeeperParts()
         {
-            using (Session session = Assembly(new[] { Option("stopatlevel", "1"), Option("ignorehardware", "1"), Option("maxlevel", "2"), Option("IGNOREHIDDEN", "1") }))
+            using (Session session = Assembly(new[] { Session.Option("stopatlevel", "1"), Session.Option("ignorehardware", "1"), Session.Option("maxlevel", "2"), Session.Option("IGNOREHIDDEN", "1") }))
             {
                 Assert.Equal(new[] { "1 BR_bracket.par:1 BR_bracket.par < Top.asm", "2 PI_pin.par:1 PI_pin.par < Top.asm" }, Rows(session));
             }
@@ -131,8 +120,8 @@ namespace CADKit.Tests
         [Fact]
         public void RulesDropOrMarkPartsAndExtraFilesAreListed()
         {
-            object[] rules = { new { RuleType = "loading", FieldName = "Material", FieldValue = "brass" }, new { RuleType = "disabled", FieldName = "Material", FieldValue = "[blank]" }, new { RuleType = "disabled", FieldName = "Revision Number", FieldValue = "[any]" } };
-            using (Session session = Assembly(new[] { Option("partnumbermode", "2"), Option("partnumbermodelmode", "2"), Option("partnumbermodelreadtochar", "_") }, rules, new[] { "pdf" }))
+            object[] rules = { Session.Rule("loading", "Material", "brass"), Session.Rule("disabled", "Material", "[blank]"), Session.Rule("disabled", "Revision Number", "[any]") };
+            using (Session session = Assembly(new[] { Session.Option("partnumbermode", "2"), Session.Option("partnumbermodelmode", "2"), Session.Option("partnumbermodelreadtochar", "_") }, rules, new[] { "pdf" }))
             {
                 session.WriteFile("BR_bracket.pdf", "drawing");
                 session.WriteFile("CO_cover.pdf", "drawing");

@@ -7,16 +7,6 @@ namespace CADKit.Tests
 {
     public class SolidWorksTests
     {
-        private static object Option(string strName, string strValue)
-        {
-            return new { Name = strName, Value = strValue };
-        }
-
-        private static object Rule(string strType, string strField, string strValue)
-        {
-            return new { RuleType = strType, FieldName = strField, FieldValue = strValue };
-        }
-
         private static Dictionary<string, object> Props(params string[] namesAndValues)
         {
             Dictionary<string, object> props = new Dictionary<string, object>();
@@ -27,15 +17,9 @@ namespace CADKit.Tests
             return props;
         }
 
-        // Windows style path of a file in the session's folder
-        private static string File(Session session, string strName)
-        {
-            return Path.Combine(session.Folder, strName).Replace('/', '\\');
-        }
-
         private static object Comp(Session session, string strName, string strFile, Dictionary<string, object> props, params object[] children)
         {
-            return new { name = strName, path = File(session, strFile), configuration = "Default", properties = props, components = children };
+            return new { name = strName, path = session.WindowsPath(strFile), configuration = "Default", properties = props, components = children };
         }
 
         private static Session Assembly(object[] options, object[] rules = null, string[] extensions = null)
@@ -43,14 +27,14 @@ namespace CADKit.Tests
             Session session = new Session();
             session.Data("GetMCADSettings-SolidWorks", new
             {
-                options = new[] { Option("PartNumberMode", "1"), Option("partnumberproperty", "PartNo"), Option("descriptionproperty", "Description"), Option("revisionproperty", "Revision") }.Concat(options),
+                options = new[] { Session.Option("PartNumberMode", "1"), Session.Option("partnumberproperty", "PartNo"), Session.Option("descriptionproperty", "Description"), Session.Option("revisionproperty", "Revision") }.Concat(options),
                 fields = new[] { new { FieldName = "Material" }, new { FieldName = "Finish" } },
                 rules = rules,
                 extensions = extensions
             });
             session.Document("SLDWORKS_DOCUMENT", new
             {
-                path = File(session, "Top.SLDASM"),
+                path = session.WindowsPath("Top.SLDASM"),
                 configurations = new[] { "Default", "Light" },
                 properties = Props("PartNo", "TOP-1", "Description", "Top"),
                 configurationProperties = new { Light = Props("PartNo", "TOP-1-L") },
@@ -58,15 +42,15 @@ namespace CADKit.Tests
                 {
                     new
                     {
-                        name = "Bracket-1", path = File(session, "BR_bracket.SLDPRT"), configuration = "Default",
+                        name = "Bracket-1", path = session.WindowsPath("BR_bracket.SLDPRT"), configuration = "Default",
                         properties = Props("PartNo", "BR-1", "Description", "Bracket", "Revision", "A", "Material", "Steel"),
                         configurationProperties = new { Default = Props("Revision", "B") },
                         components = new object[0]
                     },
                     Comp(session, "Shaft-1", "SH_shaft.SLDASM", Props("PartNo", "SH-1", "Finish", "Black"), Comp(session, "Pin-1", "PI_pin.SLDPRT", Props("PartNo", "PI-1", "Material", "Brass"))),
                     Comp(session, "Bracket-2", "BR_bracket.SLDPRT", Props("PartNo", "BR-1", "Material", "Steel")),
-                    new { name = "Washer-1", path = File(session, "WA_washer.SLDPRT"), suppressed = true, hidden = false },
-                    new { name = "Cover-1", path = File(session, "CO_cover.SLDPRT"), suppressed = false, hidden = true }
+                    new { name = "Washer-1", path = session.WindowsPath("WA_washer.SLDPRT"), suppressed = true, hidden = false },
+                    new { name = "Cover-1", path = session.WindowsPath("CO_cover.SLDPRT"), suppressed = false, hidden = true }
                 }
             });
             session.Run("launchsolidworksadapter~~u1~~s1");
@@ -91,7 +75,7 @@ namespace CADKit.Tests
                 Assert.Empty(session.Messages);
                 Assert.True(session.Frame.bSWAdapterConnected);
                 MCADModel.AssemblyData assembly = Upload(session);
-                Assert.Equal(File(session, "Top.SLDASM"), assembly.File);
+                Assert.Equal(session.WindowsPath("Top.SLDASM"), assembly.File);
                 Assert.Equal("Default", assembly.ActiveCfg);
                 Assert.Equal(new[] { "Default", "Light" }, assembly.configs);
                 Assert.Equal("TOP-1", assembly.ParentPartNumber);
@@ -102,11 +86,11 @@ namespace CADKit.Tests
                 Assert.Equal("B", bracket.Revision);
                 Assert.Equal("Bracket", bracket.Desc);
                 Assert.Equal("BR_bracket", bracket.Mod);
-                Assert.Equal(File(session, "BR_bracket.SLDPRT"), bracket.URL);
+                Assert.Equal(session.WindowsPath("BR_bracket.SLDPRT"), bracket.URL);
                 Assert.Equal("", bracket.ParURL);
                 Assert.Equal(new[] { "Steel", "" }, new[] { bracket.CustomValue0, bracket.CustomValue1 });
                 Assert.Equal(new[] { "", "Black" }, new[] { assembly.comps[1].CustomValue0, assembly.comps[1].CustomValue1 });
-                Assert.Equal(File(session, "SH_shaft.SLDASM"), assembly.comps[2].ParURL);
+                Assert.Equal(session.WindowsPath("SH_shaft.SLDASM"), assembly.comps[2].ParURL);
                 Assert.Empty(session.Messages);
             }
         }
@@ -129,7 +113,7 @@ namespace CADKit.Tests
         [Fact]
         public void OptionsLeaveOutSuppressedHiddenAndDeeperComponents()
         {
-            using (Session session = Assembly(new[] { Option("ignoresuppressed", "1"), Option("IgnoreHidden", "1"), Option("maxlevel", "1"), Option("stopatlevel", "1") }))
+            using (Session session = Assembly(new[] { Session.Option("ignoresuppressed", "1"), Session.Option("IgnoreHidden", "1"), Session.Option("maxlevel", "1"), Session.Option("stopatlevel", "1") }))
             {
                 Assert.Equal(new[] { "1 Bracket-1 BR-1 < TOP-1", "1 Shaft-1 SH-1 < TOP-1", "1 Bracket-2 BR-1 < TOP-1" }, Rows(session));
             }
@@ -138,7 +122,7 @@ namespace CADKit.Tests
         [Fact]
         public void LoadingRulesDropAndDisabledRulesMarkComponents()
         {
-            object[] rules = { Rule("loading", "material", "BRASS"), Rule("Disabled", "Finish", "[any]"), Rule("disabled", "Revision", "B"), Rule("disabled", "Revision", "[blank]") };
+            object[] rules = { Session.Rule("loading", "material", "BRASS"), Session.Rule("Disabled", "Finish", "[any]"), Session.Rule("disabled", "Revision", "B"), Session.Rule("disabled", "Revision", "[blank]") };
             using (Session session = Assembly(new object[0], rules))
             {
                 Assert.Equal(new[] { "Bracket-1", "Shaft-1", "Bracket-2", "Washer-1", "Cover-1" }, Upload(session).comps.Select(c => c.Name));
@@ -150,16 +134,16 @@ namespace CADKit.Tests
         [Fact]
         public void PartNumbersComeFromTheFileOrTheModelName()
         {
-            using (Session session = Assembly(new[] { Option("partnumbermode", "0") }))
+            using (Session session = Assembly(new[] { Session.Option("partnumbermode", "0") }))
             {
                 Assert.Equal("1 Bracket-1 BR_bracket < Top", Rows(session)[0]);
                 Assert.Equal("2 Pin-1 PI_pin < SH_shaft", Rows(session)[2]);
 
-                session.Data("GetMCADSettings-SolidWorks", new { options = new[] { Option("partnumbermode", "2"), Option("partnumbermodelmode", "1"), Option("partnumbermodelprefixcount", "4") } });
+                session.Data("GetMCADSettings-SolidWorks", new { options = new[] { Session.Option("partnumbermode", "2"), Session.Option("partnumbermodelmode", "1"), Session.Option("partnumbermodelprefixcount", "4") } });
                 session.Run("launchsolidworksadapter~~u1~~s1");
                 Assert.Equal("2 Pin-1 PI_p < SH_s", Rows(session)[2]);
 
-                session.Data("GetMCADSettings-SolidWorks", new { options = new[] { Option("partnumbermode", "2"), Option("partnumbermodelmode", "2"), Option("partnumbermodelreadtochar", "_P") } });
+                session.Data("GetMCADSettings-SolidWorks", new { options = new[] { Session.Option("partnumbermode", "2"), Session.Option("partnumbermodelmode", "2"), Session.Option("partnumbermodelreadtochar", "_P") } });
                 session.Run("launchsolidworksadapter~~u1~~s1");
                 Assert.Equal(new[] { "BR_bracket", "SH_shaft", "PI", "BR_bracket", "WA_washer", "CO_cover" }, Upload(session).comps.Select(c => c.PartNumber));
             }
@@ -176,7 +160,7 @@ namespace CADKit.Tests
                 session.Run("30~~u1~~s1");
 
                 Assert.Equal(new[] { "BR_bracket.pdf BR-1", "BR-1.step BR-1", "Top.SLDASM TOP-1", "Top.pdf TOP-1" }, Upload(session).files.Select(f => f.FileName + " " + f.PartNumber));
-                Assert.Equal(File(session, "BR-1.step"), Upload(session).files[1].URL);
+                Assert.Equal(session.WindowsPath("BR-1.step"), Upload(session).files[1].URL);
                 Assert.Equal("0", Upload(session).files[1].Ready);
             }
         }
