@@ -45,8 +45,8 @@ namespace CADKit
         public string strRevFieldName = "";
         public string strPNFieldName = "";
         /// <summary>
-        /// Major version of the attached application. It stays 0 until ConnectToSolidWorks attaches
-        /// to a running instance, and LaunchSolidWorks never sets it.
+        /// Major version of the attached application, set by ConnectToSolidWorks when it attaches to
+        /// a running instance and by LaunchSolidWorks when it starts one.
         /// </summary>
         public int nSWVersion = 0;
 
@@ -151,11 +151,11 @@ namespace CADKit
                         {
                             strPNFieldName = strOptionValue;
                         }
-                        if (strOptionName == "partnumbermode")
+                        if (strOptionName == "partnumbermode" && strOptionValue.Length > 0)
                         {
                             nPartNumberMode = Convert.ToInt32(strOptionValue);
                         }
-                        if (strOptionName == "partnumbermodelmode")
+                        if (strOptionName == "partnumbermodelmode" && strOptionValue.Length > 0)
                         {
                             nPartNumberModelMethod = Convert.ToInt32(strOptionValue);
                         }
@@ -266,6 +266,7 @@ namespace CADKit
                 {
                     comApp.Visible = true;
                     bAppConnected = true;
+                    nSWVersion = Convert.ToInt32(pKitFrame.StripNonDecimalCharacters(comApp.RevisionNumber()).Split('.')[0]);
                 }
                 Cursor.Current = Cursors.Default;
             }

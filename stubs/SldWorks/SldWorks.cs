@@ -48,10 +48,12 @@ namespace SldWorks
             }
         }
 
-        // The version the document was saved with
+        // The program's version: the one the open document was saved with, else the stand-in's own
         public string RevisionNumber()
         {
-            return openDocument == null ? "" : openDocument.Read("revision");
+            ModelDoc2 doc = (ModelDoc2)ActiveDoc;
+            string strRevision = doc == null ? "" : doc.Read("revision");
+            return strRevision.Length > 0 ? strRevision : "30.0.0";
         }
     }
 

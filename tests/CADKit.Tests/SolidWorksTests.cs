@@ -70,7 +70,8 @@ namespace CADKit.Tests
         [Fact]
         public void ConnectUploadsTheAssemblyDepthFirst()
         {
-            using (Session session = Assembly(new object[0]))
+            // empty part number options are skipped
+            using (Session session = Assembly(new[] { Session.Option("partnumbermode", ""), Session.Option("partnumbermodelmode", "") }))
             {
                 Assert.Empty(session.Messages);
                 Assert.True(session.Frame.bSWAdapterConnected);
@@ -116,6 +117,11 @@ namespace CADKit.Tests
             using (Session session = Assembly(new[] { Session.Option("ignoresuppressed", "1"), Session.Option("IgnoreHidden", "1"), Session.Option("maxlevel", "1"), Session.Option("stopatlevel", "1") }))
             {
                 Assert.Equal(new[] { "1 Bracket-1 BR-1 < TOP-1", "1 Shaft-1 SH-1 < TOP-1", "1 Bracket-2 BR-1 < TOP-1" }, Rows(session));
+
+                // a suppressed component is not loaded
+                session.Data("GetMCADSettings-SolidWorks", new { options = new[] { Session.Option("ignorenotloaded", "1") } });
+                session.Run("launchsolidworksadapter~~u1~~s1");
+                Assert.Equal(new[] { "Bracket-1", "Shaft-1", "Pin-1", "Bracket-2", "Cover-1" }, Upload(session).comps.Select(c => c.Name));
             }
         }
 
