@@ -107,10 +107,9 @@ public class SolidEdgeAdapter
                         strRevFieldName = strNewVal;
                     if (strOptionName == "partnumberproperty")
                         strPNFieldName = strNewVal;
-                    // Unlike maxlevel, this conversion has no empty check. An empty value throws.
-                    if (strOptionName == "partnumbermode")
+                    if (strOptionName == "partnumbermode" && strNewVal.Length > 0)
                         nPartNumberMode = Convert.ToInt32(strNewVal);
-                    if (strOptionName == "partnumbermodelmode")
+                    if (strOptionName == "partnumbermodelmode" && strNewVal.Length > 0)
                         nPartNumberModelMethod = Convert.ToInt32(strNewVal);
                     if (strOptionName == "partnumbermodelreadtochar")
                         strPartNumberModelCharOption = strNewVal;
@@ -238,8 +237,8 @@ public class SolidEdgeAdapter
 
         // get current assembly
         comAsmDoc = null;
-        // With no connection, or if anything below throws, the caller gets the empty but non-null
-        // structures built above.
+        // With no connection the caller gets the empty but non-null structures built above. If
+        // anything below throws, the error is shown and the caller gets what was read so far.
         if (comApp != null)
             {
             try
@@ -266,8 +265,9 @@ public class SolidEdgeAdapter
                         pKitFrame.CheckForAdditionalFiles(comAsmDoc.FullName, ref alAddFileExts, ref mcadAssembly, strEmptyPN, true);
                     }
                 }
-            catch
+            catch (Exception ex)
                 {
+                MessageBox.Show(ex.Message, "CADKit Error");
                 }
             }
 
@@ -440,9 +440,16 @@ public class SolidEdgeAdapter
                         }
                     }
 
-                // handle subassemblies
+                // handle subassemblies; their part number is the parent of their contents
                 if (compOccurrence.Type == ObjectType.igSubAssembly)
-                    LoadSubAssembly(ref mcadAssembly, compOccurrence.SubOccurrences, 2, strParentPN, compOccurrence.OccurrenceFileName, bLoadDocuments);
+                    {
+                    strName = compOccurrence.Name;
+                    if (strName.Contains(":"))
+                        strName = strName.Substring(0, strName.IndexOf(":"));
+                    GetAllAssemblyAttributes((AssemblyDocument)compOccurrence.OccurrenceDocument, ref alAllAttNames, ref alAllAttValues);
+                    strPN = pKitFrame.GetModelPartNumber(strName, nPartNumberMode, nPartNumberModelMethod, nReadModelChars, strPartNumberModelCharOption, strPNFieldName, ref alAllAttNames, ref alAllAttValues);
+                    LoadSubAssembly(ref mcadAssembly, compOccurrence.SubOccurrences, 2, strPN, compOccurrence.OccurrenceFileName, bLoadDocuments);
+                    }
                 }
             }
 
@@ -612,6 +619,7 @@ public class SolidEdgeAdapter
                             for (int i = 1; i <= props.Count; i++)
                                 {
                                 object valVal = null;
+                                attribute = null;
                                 try
                                 {
                                     attribute = props.Item(i);
@@ -624,7 +632,7 @@ public class SolidEdgeAdapter
                                     // with the exception message as its value.
                                     valVal = ex.Message;
                                 }
-                                if (valVal != null)
+                                if (valVal != null && attribute != null)
                                     {
                                     alAllAttNames.Add(attribute.Name);
                                     alAllAttValues.Add(valVal.ToString());
@@ -669,6 +677,7 @@ public class SolidEdgeAdapter
                         for (int i = 1; i <= props.Count; i++)
                             {
                             object valVal = null;
+                            attribute = null;
                             try
                             {
                                 attribute = props.Item(i);
@@ -682,7 +691,7 @@ public class SolidEdgeAdapter
                                 valVal = ex.Message;
                             }
 
-                            if (valVal != null)
+                            if (valVal != null && attribute != null)
                                 {
                                 string strAttrName = attribute.Name;
                                 string strAttrValue = valVal.ToString();

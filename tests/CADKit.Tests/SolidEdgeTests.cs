@@ -65,7 +65,8 @@ namespace CADKit.Tests
         [Fact]
         public void ConnectUploadsThePartsByLevel()
         {
-            using (Session session = Assembly(new object[0]))
+            // empty part number options are skipped
+            using (Session session = Assembly(new[] { Session.Option("partnumbermode", ""), Session.Option("partnumbermodelmode", "") }))
             {
                 Assert.Empty(session.Messages);
                 Assert.True(session.Frame.bSEAdapterConnected);
@@ -78,7 +79,7 @@ namespace CADKit.Tests
                 Assert.Equal(new[]
                 {
                     "1 BR_bracket.par:1 BR_bracket.par < Top.asm",
-                    "2 PI_pin.par:1 PI_pin.par < Top.asm",
+                    "2 PI_pin.par:1 PI_pin.par < SH_shaft.asm",
                     "3 NU_nut.par:2 NU_nut.par < NU_nutset.asm",
                     "1 BO_bolt.par:1 BO_bolt.par < Top.asm",
                     "1 CO_cover.par:1 CO_cover.par < Top.asm"
@@ -113,7 +114,7 @@ namespace CADKit.Tests
         {
             using (Session session = Assembly(new[] { Session.Option("stopatlevel", "1"), Session.Option("ignorehardware", "1"), Session.Option("maxlevel", "2"), Session.Option("IGNOREHIDDEN", "1") }))
             {
-                Assert.Equal(new[] { "1 BR_bracket.par:1 BR_bracket.par < Top.asm", "2 PI_pin.par:1 PI_pin.par < Top.asm" }, Rows(session));
+                Assert.Equal(new[] { "1 BR_bracket.par:1 BR_bracket.par < Top.asm", "2 PI_pin.par:1 PI_pin.par < SH_shaft.asm" }, Rows(session));
             }
         }
 
