@@ -271,7 +271,7 @@ namespace CADKit
 
 
                 case "26":
-                    if (arrValues.Count > 3)
+                    if (arrValues.Count > 3 && bLogicAdapterConnected)
                     {
                         this.comPLApp.SelectRefdes(arrValues[3].ToString());
                     }
@@ -439,6 +439,7 @@ namespace CADKit
             catch (Exception exc)
             {
                 string strErrMsg = "Error: " + exc.Message;
+                MessageBox.Show(strErrMsg, "CADKit Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             return strResult;
@@ -636,7 +637,7 @@ namespace CADKit
                 MessageBox.Show(strErrMsg, "CADKit Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
-            string strURLSuffix = "Apps/CADKit/PADS.aspx?frame=client&cmdid=" + strWebCmdParam + "&ref=" + comPLApp.strLastUploadRefdes;
+            string strURLSuffix = "Apps/CADKit/PADS.aspx?frame=client&cmdid=" + strWebCmdParam + "&ref=" + (bLogicAdapterConnected ? comPLApp.strLastUploadRefdes : "");
             if (strSessionID.Length > 0) strURLSuffix += "&sess=" + strSessionID;
 
             LaunchWebForm(strURLSuffix);
@@ -1210,14 +1211,14 @@ namespace CADKit
             }
             else
             {
-                string strURLSuffix = "Apps/CADKit/MCAD.aspx?frame=client&app=1";
+                string strURLSuffix = "Apps/CADKit/MCAD.aspx?frame=client";
                 if (strAppMode == "1" || strAppMode.Contains("edge"))
                 {
-                    strURLSuffix += "&cmd=31";
+                    strURLSuffix += "&app=1&cmd=31";
                 }
                 else
                 {
-                    strURLSuffix += "&cmd=30";
+                    strURLSuffix += "&app=0&cmd=30";
                 }
 
                 if (strSessionID.Length > 0) strURLSuffix += "&sess=" + strSessionID;
@@ -1418,8 +1419,10 @@ namespace CADKit
             try
             {
 
-                // Get the object used to communicate with the server.
-                FtpWebRequest request = (FtpWebRequest)WebRequest.Create(strFTPPath);
+                // Get the object used to communicate with the server; ftps:// is FTP over SSL.
+                bool bEnableSsl = strFTPPath.ToLower().StartsWith("ftps://");
+                FtpWebRequest request = (FtpWebRequest)WebRequest.Create(bEnableSsl ? "ftp://" + strFTPPath.Substring(7) : strFTPPath);
+                request.EnableSsl = bEnableSsl;
                 request.UseBinary = true;
                 request.Method = WebRequestMethods.Ftp.UploadFile;
                 request.Credentials = new NetworkCredential(strFTPUserName, strFTPPassword);

@@ -2,7 +2,10 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace CADKit.Tests
@@ -48,6 +51,40 @@ namespace CADKit.Tests
 
                 Assert.Equal(new[] { "Error: Upload folder not specified" }, session.Messages);
                 Assert.False(session.HasUpload("UploadMCADDesign-30"));
+            }
+        }
+
+        [Fact]
+        public void DocumentUploadToAnFtpsFolderAsksTheServerForTls()
+        {
+            using (Session session = new Session())
+            {
+                // an FTP server that greets and records the first command
+                TcpListener ftp = new TcpListener(IPAddress.Loopback, 0);
+                ftp.Start();
+                string strCommand = null;
+                Task.Run(() =>
+                {
+                    using (TcpClient client = ftp.AcceptTcpClient())
+                    using (StreamWriter writer = new StreamWriter(client.GetStream()))
+                    using (StreamReader reader = new StreamReader(client.GetStream()))
+                    {
+                        writer.Write("220 Ready\r\n");
+                        writer.Flush();
+                        strCommand = reader.ReadLine();
+                    }
+                });
+                string strUpload = Path.Combine(session.Folder, "upload");
+                Directory.CreateDirectory(strUpload);
+                session.Data("GetMCADDocumentUploadData-33", new
+                {
+                    AppMode = "0", UploadFolder = strUpload, LocalFolder = "", FTPFolder = "ftps://127.0.0.1:" + ((IPEndPoint)ftp.LocalEndpoint).Port + "/docs", FTPUser = "u", FtpPassword = "p",
+                    files = new[] { new { PartNumber = "BR-1", URL = session.WriteFile("src/bracket.pdf", "pdf"), FileName = "bracket.pdf", DocType = "0" } }
+                });
+                // the server closes after the command, which ends the upload with an error
+                session.Run("33~~u7~~s1");
+                ftp.Stop();
+                Assert.Equal("AUTH TLS", strCommand);
             }
         }
 

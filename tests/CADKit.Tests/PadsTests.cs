@@ -55,6 +55,10 @@ namespace CADKit.Tests
                     fields = new[] { Field("PN", "Part Number"), Field("Cost", "Text"), Field("Sym", "Symbol"), Field("DecalRev", "Decal Rev"), Field("Desc", "Description") },
                     rules = new[] { Session.Rule("loading", "Cost", "0") }
                 });
+                // a link to upload before connecting does nothing
+                session.Run("26~~u1~~s1~~R1");
+                Assert.False(session.HasUpload("UploadPADSDesign-21"));
+
                 session.Run("launchlogicvxadapter~~u1~~s1");
 
                 Assert.True(session.Frame.bLogicAdapterConnected);
@@ -100,6 +104,11 @@ namespace CADKit.Tests
                 session.Run("26~~u1~~s1~~R1;r2");
                 Assert.Equal(new[] { "R1" }, Refdes(session, "21"));
                 Assert.Empty(session.Messages);
+
+                // a server that can't be reached is reported
+                Session.ApplySettings(session.Frame, "http://127.0.0.1:1/");
+                session.Run("21~~u1~~s1");
+                Assert.StartsWith("Error: ", Assert.Single(session.Messages));
             }
         }
 
