@@ -191,11 +191,11 @@ namespace CADKit
 
         public void RunBrowserCommand(string strCmd)
         {
-            string strInt = "";
-            string strURLSuffix = "";
+            string strCmdID = "";
+            string strLoadCfg = "";
 
             ArrayList arrValues = ExpandDelimitedString(strCmd, "~~", true);
-            strInt = arrValues[0].ToString().ToLower();
+            strCmdID = arrValues[0].ToString().ToLower();
 
             if (arrValues.Count > 1)
             {
@@ -206,7 +206,7 @@ namespace CADKit
                 this.strSessionID = arrValues[2].ToString();
             }
 
-            switch (strInt)
+            switch (strCmdID)
             {
                 case "10":
                     LaunchWebForm("Apps/CADKit/HomePage.aspx?frame=client");
@@ -279,31 +279,31 @@ namespace CADKit
                     break;
                
                 case "30":
-                    strURLSuffix = "";
+                    strLoadCfg = "";
                     if (arrValues.Count > 3)
                     {
-                        strURLSuffix = arrValues[3].ToString();
+                        strLoadCfg = arrValues[3].ToString();
                     }
-                    RunSolidWorks_LoadDesign(strURLSuffix);
+                    RunSolidWorks_LoadDesign(strLoadCfg);
                     break;
               
                 case "31":
-                    strURLSuffix = "";
+                    strLoadCfg = "";
                     if (arrValues.Count > 3)
                     {
-                        strURLSuffix = arrValues[3].ToString();
+                        strLoadCfg = arrValues[3].ToString();
                     }
-                    RunSolidEdge_LoadDesign(strURLSuffix);
+                    RunSolidEdge_LoadDesign(strLoadCfg);
                     break;
                 
 
                 case "33":
-                    strURLSuffix = "";
+                    strLoadCfg = "";
                     if (arrValues.Count > 3)
                     {
-                        strURLSuffix = arrValues[3].ToString();
+                        strLoadCfg = arrValues[3].ToString();
                     }
-                    RunDocumentUpload(strURLSuffix);
+                    RunDocumentUpload(strLoadCfg);
                     break;
 
                 case "35":
@@ -365,8 +365,7 @@ namespace CADKit
 
         public string GetMainAPIURL()
         {
-            string strURLToMain = GetMainURL();
-            return strURLToMain;
+            return GetMainURL();
         }
 
         public WebClientEx PrepareWebClient()
@@ -572,11 +571,7 @@ namespace CADKit
                 string strPartType = objAddUpdateData.keyfields.PartType;
                 string strRefDes = objAddUpdateData.keyfields.Refdes;
                 string strDecal = objAddUpdateData.keyfields.Decal;
-                string strPartNumber = objAddUpdateData.keyfields.PartNumber;
-                string strComponentValue = objAddUpdateData.keyfields.Refdes;
 
-                arrPropertyNames = new ArrayList();
-                arrPropertyValues = new ArrayList();
                 if (objAddUpdateData.datafields != null && objAddUpdateData.datafields.Count > 0)
                 {
                     foreach (eCADModel.DataField objDataField in objAddUpdateData.datafields)
@@ -603,7 +598,7 @@ namespace CADKit
 
                         comPLApp.UpdateComponents(Convert.ToInt32(strUpdateAction), strSymbol, strDecal, strPartType, strRefDes, ref arrPropertyNames, ref arrPropertyValues);
 
-                        comPLApp.SelectRefdes(strComponentValue);
+                        comPLApp.SelectRefdes(strRefDes);
                         RunPADS_LoadDesignForUpdate("21", 0);
                     }
 
@@ -1444,7 +1439,6 @@ namespace CADKit
             return ErrMsg;
         }
 
-        #region Windows Form Designer generated code
         /// <summary>
         /// Clean up any resources being used.
         /// </summary>
@@ -1641,6 +1635,5 @@ namespace CADKit
 			this.PerformLayout ();
 		}
 		#endregion
-        #endregion
     }
 }
