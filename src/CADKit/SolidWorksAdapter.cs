@@ -8,8 +8,6 @@ using System.Collections;
 
 using SldWorks;
 using System.IO;
-using System.Runtime.CompilerServices;
-using Microsoft.CSharp.RuntimeBinder;
 
 namespace CADKit
 {
@@ -327,7 +325,7 @@ namespace CADKit
                             comAsmDoc = swActModel;
 
                             //start by getting list of configurations
-                            string strConfigName = "";
+                            string strParentPN = "";
                             // This must run before the active configuration is read below. It
                             // switches the model to the requested configuration, so ActiveCfg and
                             // the traversal follow that choice.
@@ -337,18 +335,18 @@ namespace CADKit
                             mcadAssembly.File = swActModel.GetPathName();
                             SldWorks.Configuration swConfig = (SldWorks.Configuration)comAsmDoc.GetActiveConfiguration();
                             mcadAssembly.ActiveCfg = swConfig.Name;
-                            // LoadAssembly fills strConfigName with the top-level part number, not
-                            // a configuration name. That value becomes ParentPartNumber and the
-                            // key for the assembly's own extra files.
-                            LoadAssembly(ref mcadAssembly, ref strConfigName, bLoadDocuments);
-                            mcadAssembly.ParentPartNumber = strConfigName;
+                            // LoadAssembly fills strParentPN with the top-level part number. That
+                            // value becomes ParentPartNumber and the key for the assembly's own
+                            // extra files.
+                            LoadAssembly(ref mcadAssembly, ref strParentPN, bLoadDocuments);
+                            mcadAssembly.ParentPartNumber = strParentPN;
 
                             //see if we are loading docs, because we need to look for any additional items
                             if (bLoadDocuments)
                             {
                                 // The final true marks the top-level file; the traversal passes
                                 // false for its components.
-                                pKitFrame.CheckForAdditionalFiles(swActModel.GetPathName(), ref alAddFileExts, ref mcadAssembly, strConfigName, true);
+                                pKitFrame.CheckForAdditionalFiles(swActModel.GetPathName(), ref alAddFileExts, ref mcadAssembly, strParentPN, true);
                             }
                         }
                     }
@@ -417,7 +415,7 @@ namespace CADKit
                 try
                 {
                     //get the active configuration
-                    SldWorks.Configuration swConfig = (SldWorks.Configuration)comAsmDoc.ConfigurationManager.ActiveConfiguration;
+                    SldWorks.Configuration swConfig = comAsmDoc.ConfigurationManager.ActiveConfiguration;
                     string strPN = "";
 
                     //get the arraylists
