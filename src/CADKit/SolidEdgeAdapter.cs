@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data;
-using System.Resources;
 using System.Runtime.InteropServices;
 using SolidEdgeFramework;
 using SolidEdgePart;
@@ -224,7 +223,7 @@ public class SolidEdgeAdapter
         mcadAssembly.files = new List<DocumentUploadFile>();
 
         // 40 = 2014; 30 = 2010
-        for (int i = 40, j = 0; j < i; j++)
+        for (int j = 0; j < 40; j++)
             {
             if (j < alPartAttributeNames.Count)
                 {
@@ -248,7 +247,7 @@ public class SolidEdgeAdapter
                 if (comApp.ActiveDocument != null && comApp.ActiveDocumentType == DocumentTypeConstants.igAssemblyDocument)
                     {
                     comAsmDoc = (AssemblyDocument)comApp.ActiveDocument;
-                    string strEmptyPN = "";
+                    string strParentPN = "";
 
                     // fill in file and configuration information
                     GetAssemblyConfigurations(ref mcadAssembly, ref strLoadCfg);
@@ -256,13 +255,13 @@ public class SolidEdgeAdapter
                     mcadAssembly.ActiveCfg = strLoadCfg;
 
                     // load the assembly and get top level part number
-                    LoadAssembly(ref mcadAssembly, ref strEmptyPN, bLoadDocuments);
+                    LoadAssembly(ref mcadAssembly, ref strParentPN, bLoadDocuments);
                     // LoadAssembly sets the ref argument to the top assembly's part number.
-                    mcadAssembly.ParentPartNumber = strEmptyPN;
+                    mcadAssembly.ParentPartNumber = strParentPN;
 
                     // add the top part to the documents (hopefully not redundantly)
                     if (bLoadDocuments)
-                        pKitFrame.CheckForAdditionalFiles(comAsmDoc.FullName, ref alAddFileExts, ref mcadAssembly, strEmptyPN, true);
+                        pKitFrame.CheckForAdditionalFiles(comAsmDoc.FullName, ref alAddFileExts, ref mcadAssembly, strParentPN, true);
                     }
                 }
             catch (Exception ex)
@@ -282,7 +281,7 @@ public class SolidEdgeAdapter
         // gather a list of configurations
         if (comApp != null && comAsmDoc != null)
             {
-            int nMLDIndex = 1;
+            int nCfgIndex = 1;
             for (int i = 1; i <= comAsmDoc.Configurations.Count; i++)
                 {
                 Configuration selCfg = (Configuration)comAsmDoc.Configurations.Item(i);
@@ -291,15 +290,15 @@ public class SolidEdgeAdapter
                 // position given as text. If several match, the last one wins.
                 if (strLoadCfgName.ToLower() == selCfg.Name.ToLower() || strLoadCfgName == i.ToString())
                     {
-                    nMLDIndex = i;
-                    strLoadCfgName = selCfg.Name.ToString();
+                    nCfgIndex = i;
+                    strLoadCfgName = selCfg.Name;
                     }
                 }
-            // Configurations are numbered from 1. If no configuration matched, nMLDIndex stays 1,
+            // Configurations are numbered from 1. If no configuration matched, nCfgIndex stays 1,
             // so the first configuration is applied and strLoadCfgName is returned unchanged. For
             // example, passing "2" applies the second configuration and replaces the ref value
             // with that configuration's name.
-            comAsmDoc.Configurations.Apply(nMLDIndex, Type.Missing, Type.Missing);
+            comAsmDoc.Configurations.Apply(nCfgIndex, Type.Missing, Type.Missing);
             }
 
         bIsLoading = false;
@@ -381,7 +380,7 @@ public class SolidEdgeAdapter
                             // Local attribute values are copied by position, so CustomValueN holds
                             // the value for alPartAttributeNames[N]. Values past index 39 are not
                             // copied.
-                            for (int l = 0, k = nMaxLocalAttributes; l < k; l++)
+                            for (int l = 0; l < nMaxLocalAttributes; l++)
                                 {
                                 if (l < alAllLocalAttributes.Count)
                                     {
@@ -530,7 +529,7 @@ public class SolidEdgeAdapter
                         // Copy to CVX
                         if (alAllLocalAttributes.Count > 0)
                             {
-                            for (int l = 0, k = nMaxLocalAttributes; l < k; l++)
+                            for (int l = 0; l < nMaxLocalAttributes; l++)
                                 {
                                 if (l < alAllLocalAttributes.Count)
                                     {
